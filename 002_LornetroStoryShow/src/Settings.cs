@@ -1,0 +1,14 @@
+using Lornetro.Core;
+
+namespace Lornetro.StoryShow
+{
+    /// <summary>
+    /// Holds no settings yet.
+    /// </summary>
+    public class Settings
+    {
+        public Settings()
+        {
+        }
+    }
+}
