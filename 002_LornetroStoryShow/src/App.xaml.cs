@@ -38,6 +38,10 @@ namespace Lornetro.StoryShow
             // Guards against running the setup a second time.
             if (initialized) return;
 
+            ServiceProvider = (Lornetro.Services.IServiceProvider)ServiceLocator.Current;
+            ServiceProvider.RegisterType<ISlideshowService>(new SlideshowService());
+            ServiceProvider.RegisterType<IConfigurationService>(new ConfigurationService());
+
             var viewModel = new MainViewModel();
             ServiceProvider.RegisterType<MainViewModel>(viewModel);
 

@@ -126,8 +126,12 @@ namespace Lornetro.Core
         /// <exception cref="InvalidOperationException">EnumType has not been set.</exception>
         IEnumerator<T> IEnumerable<T>.GetEnumerator()
         {
-            // The non-generic enumerators are not IEnumerator<T>, so this cast throws at runtime.
-            return (IEnumerator<T>)GetEnumerator();
+            // The non-generic enumerators are not IEnumerator<T>, so each item is cast in turn.
+            var enumerator = GetEnumerator();
+            while (enumerator.MoveNext())
+            {
+                yield return (T)enumerator.Current;
+            }
         }
 
         #endregion

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Lornetro.Services
 {
-    public class ServiceProvider : IServiceLocator
+    public class ServiceProvider : IServiceLocator, IServiceProvider
     {
         /// <summary>
         /// Holds one instance per service type; the instance registered may be null.

@@ -8,8 +8,7 @@ namespace Lornetro.StoryShow.Models
     /// <summary>
     /// Represents a Photo that is part of a Slideshow.
     /// </summary>
-    [DataContract]
-    public class Photo : ObservableObject
+    public partial class Photo : ObservableObject
     {
         /// <summary>
         /// Starts empty rather than null so bindings and serialization see a string for new photos.

@@ -13,8 +13,7 @@ namespace Lornetro.StoryShow.Models
     /// Serialized for storage and for page state. Thumbnail and the photos' back-references are not
     /// data members and must be restored after loading.
     /// </summary>
-    [DataContract]
-    public class Slideshow : ObservableObject
+    public partial class Slideshow : ObservableObject
     {
         /// <summary>
         /// Every new show gets a fresh Id and a default duration of 5 seconds.

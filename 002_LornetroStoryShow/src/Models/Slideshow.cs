@@ -7,7 +7,7 @@ using System.Text;
 namespace Lornetro.StoryShow.Models
 {
     [DataContract(Namespace = "http://schemas.example/Mediaology/2012/05")]
-    public class Slideshow
+    public partial class Slideshow
     {
         /// <summary>
         /// One shared serializer serves every call, built once for the Slideshow contract.
@@ -33,40 +33,5 @@ namespace Lornetro.StoryShow.Models
                 return serializer.ReadObject(stream) as Slideshow;
             }
         }
-
-        /// <summary>
-        /// Gets or sets the slideshow id.
-        /// </summary>
-        /// <value>The slideshow id.</value>
-        [DataMember]
-        public Guid Id { get; set; }
-
-        /// <summary>
-        /// Gets or sets the name of the slideshow.
-        /// </summary>
-        /// <value>The name of the slideshow.</value>
-        [DataMember]
-        public string Name { get; set; }
-
-        /// <summary>
-        /// Gets or sets the duration of the slideshow, which is how long each photo is to be shown, in seconds.
-        /// </summary>
-        /// <value>The duration of the slideshow.</value>
-        [DataMember]
-        public double Duration { get; set; }
-
-        /// <summary>
-        /// Gets or sets the photos in the slideshow.
-        /// </summary>
-        /// <value>The photos in the slideshow.</value>
-        [DataMember]
-        public ObservableCollection<Photo> Photos { get; set; }
-
-        /// <summary>
-        /// Stored as the enum's number, so reordering or inserting members changes what saved shows
-        /// load as.
-        /// </summary>
-        [DataMember]
-        public TransitionMode TransitionMode { get; set; }
     }
 }

@@ -10,46 +10,52 @@ namespace Lornetro.StoryShow.Models
     public enum TransitionMode
     {
         None,
+        [Transition(Duration = 0.3125)]
         Fade,
+        [Transition(Duration = 0.75)]
         Crossfade,
         [Description("Slide Left")]
+        [Transition(Duration = 0.5)]
         SlideLeft,
         [Description("Slide Right")]
         SlideRight,
         [Description("Slide Down")]
+        [Transition(Duration = 0.5)]
         SlideDown,
         [Description("Slide Up")]
+        [Transition(Duration = 0.5)]
         SlideUp,
+        [Transition(Duration = 1.2)]
         Flip,
         /// <summary>
-        /// The Transition attribute groups modes by how they animate, and modes without it have no
-        /// style set.
+        /// The Transition attribute groups modes by how they animate; modes that give no style
+        /// keep None and get no mask.
         /// </summary>
-        [Transition(TransitionStyle.Linear)]
+        [Transition(TransitionStyle.Linear, Duration = 0.5)]
         [Description("Reveal Left")]
         RevealLeft,
-        [Transition(TransitionStyle.Linear)]
+        [Transition(TransitionStyle.Linear, Duration = 0.5)]
         [Description("Reveal Right")]
         RevealRight,
-        [Transition(TransitionStyle.Linear)]
+        [Transition(TransitionStyle.Linear, Duration = 0.5)]
         [Description("Reveal Down")]
         RevealDown,
-        [Transition(TransitionStyle.Linear)]
+        [Transition(TransitionStyle.Linear, Duration = 0.5)]
         [Description("Reveal Up")]
         RevealUp,
-        [Transition(TransitionStyle.Linear)]
+        [Transition(TransitionStyle.Linear, Duration = 0.5)]
         [Description("Wipe Left")]
         WipeLeft,
-        [Transition(TransitionStyle.Linear)]
+        [Transition(TransitionStyle.Linear, Duration = 0.5)]
         [Description("Wipe Right")]
         WipeRight,
-        [Transition(TransitionStyle.Linear)]
+        [Transition(TransitionStyle.Linear, Duration = 0.5)]
         [Description("Wipe Down")]
         WipeDown,
-        [Transition(TransitionStyle.Linear)]
+        [Transition(TransitionStyle.Linear, Duration = 0.5)]
         [Description("Wipe Up")]
         WipeUp,
-        [Transition(TransitionStyle.Radial)]
+        [Transition(TransitionStyle.Radial, Duration = 1)]
         Circle,
     }
 
@@ -61,14 +67,5 @@ namespace Lornetro.StoryShow.Models
         None,
         Linear,
         Radial
-    }
-
-    public class TransitionAttribute : Attribute
-    {
-        public TransitionAttribute(TransitionStyle transitionStyle)
-        {
-            TransitionStyle = transitionStyle;
-        }
-        public TransitionStyle TransitionStyle { get; private set; }
     }
 }

@@ -247,7 +247,7 @@ namespace Lornetro.StoryShow.ViewModels
             var service2 = ServiceLocator.Current.GetConfigurationService();
             service2.Save();
 
-            NavigationService.GoBack();
+            Lornetro.Services.NavigationService.GoBack();
         }
 
         /// <summary>
@@ -266,7 +266,7 @@ namespace Lornetro.StoryShow.ViewModels
 
         private void OnCancel()
         {
-            NavigationService.GoBack();
+            Lornetro.Services.NavigationService.GoBack();
         }
 
         private void OnViewPhoto()

@@ -114,7 +114,7 @@ namespace Lornetro.StoryShow.ViewModels
 
         private void OnPlay()
         {
-            NavigationService.Navigate(SlideshowPage.MakeURI(Slideshow.Id));
+            Lornetro.Services.NavigationService.Navigate(SlideshowPage.MakeURI(Slideshow.Id));
         }
 
         /// <summary>
@@ -149,12 +149,12 @@ namespace Lornetro.StoryShow.ViewModels
 
         private void OnAdd()
         {
-            NavigationService.Navigate(EditSlideshowPage.MakeURI(null));
+            Lornetro.Services.NavigationService.Navigate(EditSlideshowPage.MakeURI(null));
         }
 
         private void OnEdit()
         {
-            NavigationService.Navigate(EditSlideshowPage.MakeURI(Slideshow.Id));
+            Lornetro.Services.NavigationService.Navigate(EditSlideshowPage.MakeURI(Slideshow.Id));
         }
 
         /// <summary>
@@ -176,7 +176,7 @@ namespace Lornetro.StoryShow.ViewModels
 
         private void OnSlideshows()
         {
-            NavigationService.Navigate(MainPage.MakeURI());
+            Lornetro.Services.NavigationService.Navigate(MainPage.MakeURI());
         }
 
         private void OnPhotosCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
