@@ -29,7 +29,7 @@ namespace System.Windows.Threading
 {
     public sealed class Dispatcher
     {
-        readonly Thread thread = Thread.CurrentThread;
+        Thread thread = Thread.CurrentThread;
         readonly Queue<Action> queue = new Queue<Action>();
         readonly List<Tuple<TimeSpan, object, Action>> timers = new List<Tuple<TimeSpan, object, Action>>();
 
@@ -69,6 +69,8 @@ namespace System.Windows.Threading
         /// <summary>Runs the queued work, then lets the clock run on by the given time.</summary>
         internal void Run(TimeSpan time)
         {
+            // The thread that runs the dispatcher is the phone's UI thread.
+            thread = Thread.CurrentThread;
             var end = Now + time;
             while (true)
             {
