@@ -99,6 +99,7 @@ namespace Tests
             command.Execute((object)5);
             command.Execute(6);
             Assert.Equal(new[] { 5, 6 }, seen);
+            Assert.Throws<ArgumentNullException>(() => new DelegateCommand<int>(null));
         }
 
         [Fact]

@@ -163,9 +163,14 @@ namespace System.Windows.Media.Animation
     {
     }
 
-    public abstract class DoubleKeyFrame : DependencyObject
+    /// <summary>A key frame at its KeyTime; its value is not animated here.</summary>
+    public abstract class KeyFrame : DependencyObject
     {
         public KeyTime KeyTime { get; set; }
+    }
+
+    public abstract class DoubleKeyFrame : KeyFrame
+    {
     }
 
     public sealed class DiscreteDoubleKeyFrame : DoubleKeyFrame
@@ -176,45 +181,37 @@ namespace System.Windows.Media.Animation
     {
     }
 
-    [ContentProperty("KeyFrames")]
-    public sealed class DoubleAnimationUsingKeyFrames : Timeline
+    public abstract class PointKeyFrame : KeyFrame
     {
-        public DoubleAnimationUsingKeyFrames()
-        {
-            KeyFrames = new List<DoubleKeyFrame>();
-        }
-
-        public List<DoubleKeyFrame> KeyFrames { get; private set; }
-
-        internal override TimeSpan NaturalDuration
-        {
-            get { return Duration.HasTimeSpan ? Duration.TimeSpan : KeyFrames.Select(k => k.KeyTime.TimeSpan).DefaultIfEmpty().Max(); }
-        }
-    }
-
-    public abstract class PointKeyFrame : DependencyObject
-    {
-        public KeyTime KeyTime { get; set; }
     }
 
     public sealed class DiscretePointKeyFrame : PointKeyFrame
     {
     }
 
+    /// <summary>An animation that lasts until its last key frame, unless its Duration is set.</summary>
     [ContentProperty("KeyFrames")]
-    public sealed class PointAnimationUsingKeyFrames : Timeline
+    public abstract class KeyFrameAnimation<TKeyFrame> : Timeline where TKeyFrame : KeyFrame
     {
-        public PointAnimationUsingKeyFrames()
+        protected KeyFrameAnimation()
         {
-            KeyFrames = new List<PointKeyFrame>();
+            KeyFrames = new List<TKeyFrame>();
         }
 
-        public List<PointKeyFrame> KeyFrames { get; private set; }
+        public List<TKeyFrame> KeyFrames { get; private set; }
 
         internal override TimeSpan NaturalDuration
         {
             get { return Duration.HasTimeSpan ? Duration.TimeSpan : KeyFrames.Select(k => k.KeyTime.TimeSpan).DefaultIfEmpty().Max(); }
         }
+    }
+
+    public sealed class DoubleAnimationUsingKeyFrames : KeyFrameAnimation<DoubleKeyFrame>
+    {
+    }
+
+    public sealed class PointAnimationUsingKeyFrames : KeyFrameAnimation<PointKeyFrame>
+    {
     }
 
     /// <summary>
@@ -234,6 +231,22 @@ namespace System.Windows.Media.Animation
         }
 
         public List<Timeline> Children { get; private set; }
+
+        public static readonly DependencyProperty TargetNameProperty =
+            DependencyProperty.RegisterAttached("TargetName", typeof(string), typeof(Storyboard), null);
+
+        public static readonly DependencyProperty TargetPropertyProperty =
+            DependencyProperty.RegisterAttached("TargetProperty", typeof(PropertyPath), typeof(Storyboard), null);
+
+        public static void SetTargetName(Timeline element, string name)
+        {
+            element.SetValue(TargetNameProperty, name);
+        }
+
+        public static void SetTargetProperty(Timeline element, PropertyPath path)
+        {
+            element.SetValue(TargetPropertyProperty, path);
+        }
 
         internal override TimeSpan NaturalDuration
         {

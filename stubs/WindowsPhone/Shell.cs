@@ -209,4 +209,14 @@ namespace Microsoft.Phone.Shell
         }
     }
 
+    public static class SystemTray
+    {
+        public static readonly System.Windows.DependencyProperty IsVisibleProperty =
+            System.Windows.DependencyProperty.RegisterAttached("IsVisible", typeof(bool), typeof(SystemTray), new System.Windows.PropertyMetadata(true));
+
+        public static void SetIsVisible(System.Windows.DependencyObject element, bool isVisible)
+        {
+            element.SetValue(IsVisibleProperty, isVisible);
+        }
+    }
 }

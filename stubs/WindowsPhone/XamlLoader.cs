@@ -315,6 +315,8 @@ namespace System.Windows
                 return new Duration(TimeSpan.Parse(text, CultureInfo.InvariantCulture));
             if (type == typeof(Media.Animation.KeyTime))
                 return Media.Animation.KeyTime.FromTimeSpan(TimeSpan.Parse(text, CultureInfo.InvariantCulture));
+            if (type == typeof(PropertyPath))
+                return new PropertyPath(text);
             if (type == typeof(Uri))
                 return new Uri(text, UriKind.RelativeOrAbsolute);
             var converter = TypeDescriptor.GetConverter(type);
