@@ -101,11 +101,6 @@ namespace System.Windows
                 OnPropertyChanged(new DependencyPropertyChangedEventArgs(dp, oldValue, newValue));
         }
 
-        public void ClearValue(DependencyProperty dp)
-        {
-            values.Remove(dp);
-        }
-
         internal bool TakeLocalValue(DependencyProperty dp, out object value)
         {
             return values.Remove(dp, out value);

@@ -41,11 +41,6 @@ namespace System.IO.IsolatedStorage
             return values.ContainsKey(key);
         }
 
-        public bool Remove(string key)
-        {
-            return values.Remove(key);
-        }
-
         void Read()
         {
             using (var store = IsolatedStorageFile.GetUserStoreForApplication())

@@ -17,11 +17,6 @@ namespace System.Windows
             this.timeSpan = timeSpan;
         }
 
-        public static Duration Automatic
-        {
-            get { return new Duration(); }
-        }
-
         public bool HasTimeSpan
         {
             get { return timeSpan.HasValue; }

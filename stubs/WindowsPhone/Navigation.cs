@@ -43,7 +43,6 @@ namespace System.Windows.Navigation
 
         public Uri Uri { get; private set; }
         public NavigationMode NavigationMode { get; private set; }
-        public bool Cancel { get; set; }
     }
 
     public class NavigationFailedEventArgs : EventArgs
@@ -56,7 +55,6 @@ namespace System.Windows.Navigation
 
         public Uri Uri { get; private set; }
         public Exception Exception { get; private set; }
-        public bool Handled { get; set; }
     }
 
     public sealed class NavigationContext
@@ -157,11 +155,6 @@ namespace Microsoft.Phone.Controls
         public bool CanGoBack
         {
             get { return backStack.Count > 0; }
-        }
-
-        public IEnumerable<Page> BackStack
-        {
-            get { return backStack; }
         }
 
         public bool Navigate(Uri source)

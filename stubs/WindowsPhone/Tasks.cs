@@ -24,7 +24,6 @@ namespace Microsoft.Phone.Tasks
     public class PhotoResult : TaskEventArgs
     {
         public Stream ChosenPhoto { get; internal set; }
-        public string OriginalFileName { get; internal set; }
     }
 
     public abstract class ChooserBase<TTaskEventArgs> where TTaskEventArgs : TaskEventArgs, new()
@@ -47,11 +46,8 @@ namespace Microsoft.Phone.Tasks
             {
                 result.TaskResult = stream == null ? TaskResult.Cancel : TaskResult.OK;
                 var photo = result as PhotoResult;
-                if (photo != null && stream != null)
-                {
+                if (photo != null)
                     photo.ChosenPhoto = stream;
-                    photo.OriginalFileName = Path.GetFullPath(line);
-                }
                 if (Completed != null)
                     Completed(this, result);
             }

@@ -46,11 +46,6 @@ namespace System.Windows.Threading
                 queue.Enqueue(() => d.DynamicInvoke(args));
         }
 
-        public void BeginInvoke(Action a)
-        {
-            BeginInvoke((Delegate)a);
-        }
-
         internal void At(TimeSpan due, object owner, Action action)
         {
             timers.Add(Tuple.Create(due, owner, action));
