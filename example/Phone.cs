@@ -127,7 +127,7 @@ static class Phone
     {
         if (menu != null)
         {
-            var menuItem = menu.ShownItems.Select(menu.ContainerFor).OfType<MenuItem>().FirstOrDefault(m => Equals(m.Header, text));
+            var menuItem = MenuItems(menu).FirstOrDefault(m => Equals(m.Header, text));
             if (menuItem != null)
                 menuItem.OnClick();
             return;
@@ -145,6 +145,11 @@ static class Phone
             Console.WriteLine("nothing on the screen shows " + text);
         else
             barItem.RaiseClick();
+    }
+
+    static System.Collections.Generic.IEnumerable<MenuItem> MenuItems(ContextMenu menu)
+    {
+        return menu.ShownItems.Select(menu.ContainerFor).OfType<MenuItem>();
     }
 
     /// <summary>Types at the end of the focused text box's text, or over its selection.</summary>
@@ -197,7 +202,7 @@ static class Phone
         Console.WriteLine("== " + Page.GetType().Name);
         Print(Page);
         if (openMenu != null)
-            Console.WriteLine("context menu: " + string.Join(" | ", openMenu.ShownItems.Select(openMenu.ContainerFor).OfType<MenuItem>().Select(m => m.Header)));
+            Console.WriteLine("context menu: " + string.Join(" | ", MenuItems(openMenu).Select(m => m.Header)));
         var bar = ((PhoneApplicationPage)Page).ApplicationBar;
         if (bar != null && bar.IsVisible)
         {

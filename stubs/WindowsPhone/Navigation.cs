@@ -182,9 +182,7 @@ namespace Microsoft.Phone.Controls
             if (!CanGoBack)
                 throw new InvalidOperationException("There is no page to go back to.");
             var page = backStack.Pop();
-            var old = Content as Page;
-            if (old != null)
-                old.Leave(page.Uri, NavigationMode.Back, page);
+            Leave(page.Uri, NavigationMode.Back, page);
             Show(page, NavigationMode.Back);
         }
 
@@ -194,14 +192,14 @@ namespace Microsoft.Phone.Controls
                 backStack.Pop();
         }
 
-        /// <summary>The current page is left for another app (a chooser), or a new page.</summary>
+        /// <summary>The current page is left for another app (a chooser) or a page; kept when a new page comes.</summary>
         internal void Leave(Uri uri, NavigationMode mode, object content)
         {
             var old = Content as Page;
             if (old == null)
                 return;
             old.Leave(uri, mode, content);
-            if (content is Page)
+            if (mode == NavigationMode.New && content is Page)
                 backStack.Push(old);
         }
 
