@@ -86,13 +86,16 @@ static class Phone
                 break;
             case "select":
                 var item = Item(rest);
+                if (item == null)
+                    break;
                 Gesture(item, "GestureBegin");
                 if (item.Parent is ListBox)
                     ((ListBox)item.Parent).SelectedItem = item.DataContext;
                 Gesture(item, "Tap");
                 break;
             case "hold":
-                openMenu = ContextMenuService.GetContextMenu(Item(rest));
+                item = Item(rest);
+                openMenu = item == null ? null : ContextMenuService.GetContextMenu(item);
                 break;
             case "back":
                 if (menu != null)
@@ -106,12 +109,19 @@ static class Phone
                 PhoneApplicationFrame.Current.GoBack();
                 break;
             case "type":
-                Type(rest);
+                Type(rest, 0);
+                break;
+            case "erase":
+                Type("", int.Parse(rest));
                 break;
             case "pick":
                 var header = rest.Split(' ')[0];
-                var picker = Find<ListPicker>(Page).First(p => Equals(p.Header, header));
-                picker.SelectedItem = picker.ShownItems.First(i => i.ToString() == rest.Substring(header.Length + 1));
+                var picker = Find<ListPicker>(Page).FirstOrDefault(p => Equals(p.Header, header));
+                var value = picker == null ? null : picker.ShownItems.FirstOrDefault(i => i.ToString() == rest.Substring(header.Length + 1));
+                if (value == null)
+                    Console.WriteLine("nothing on the screen shows " + rest);
+                else
+                    picker.SelectedItem = value;
                 break;
             case "wait":
                 Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)));
@@ -152,8 +162,9 @@ static class Phone
         return menu.ShownItems.Select(menu.ContainerFor).OfType<MenuItem>();
     }
 
-    /// <summary>Types at the end of the focused text box's text, or over its selection.</summary>
-    static void Type(string text)
+    /// <summary>Types at the end of the focused text box's text, or over its selection, after erasing
+    /// as many characters before the caret where nothing is selected.</summary>
+    static void Type(string text, int erase)
     {
         var box = FocusManager.GetFocusedElement() as TextBox;
         if (box == null)
@@ -163,16 +174,24 @@ static class Phone
         }
         var start = box.SelectionLength > 0 ? Math.Min(box.SelectionStart, box.Text.Length) : box.Text.Length;
         var length = Math.Min(box.SelectionLength, box.Text.Length - start);
+        if (length == 0)
+        {
+            length = Math.Min(erase, start);
+            start -= length;
+        }
         box.Text = box.Text.Remove(start, length).Insert(start, text);
         box.SelectionStart = start + text.Length;
         box.SelectionLength = 0;
     }
 
-    /// <summary>The element that shows item N (from 1) of the page's list.</summary>
+    /// <summary>The element that shows item N (from 1) of the page's list; null, said, where it shows none.</summary>
     static FrameworkElement Item(string number)
     {
         var list = Find<ListBox>(Page).First();
-        return list.ContainerFor(list.ShownItems.ElementAt(int.Parse(number) - 1));
+        var item = list.ShownItems.ElementAtOrDefault(int.Parse(number) - 1);
+        if (item == null)
+            Console.WriteLine("nothing on the screen shows item " + number);
+        return item == null ? null : list.ContainerFor(item);
     }
 
     /// <summary>Raises the gesture on the listeners of the element and of each element above it.</summary>

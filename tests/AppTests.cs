@@ -96,9 +96,10 @@ namespace Tests
         public void EditsAShowAndDeletesTheRemovedPhotosFile()
         {
             CreateShow("", 100, 200);
-            var screens = Phone.Screens(phone.Run("select 1;show;type  2;select 2;tap delete photo;tap save;show"));
-            Assert.Contains("TRIP\n", screens[1]);
-            Assert.Contains("1. Trip 2 1 photos", screens[0]);
+            var screens = Phone.Screens(phone.Run("select 1;show;erase 4;show;type Winter;select 2;tap delete photo;tap save;show"));
+            Assert.Contains("TRIP\n", screens[2]);
+            Assert.Contains("[save (disabled)]", screens[1]);
+            Assert.Contains("1. Winter 1 photos", screens[0]);
             Assert.Equal(100, new FileInfo(Directory.GetFiles(phone.Store, "*.jpg").Single()).Length);
         }
 
