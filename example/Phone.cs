@@ -189,9 +189,10 @@ static class Phone
     {
         var list = Find<ListBox>(Page).First();
         var item = list.ShownItems.ElementAtOrDefault(int.Parse(number) - 1);
-        if (item == null)
-            Console.WriteLine("nothing on the screen shows item " + number);
-        return item == null ? null : list.ContainerFor(item);
+        if (item != null)
+            return list.ContainerFor(item);
+        Console.WriteLine("nothing on the screen shows item " + number);
+        return null;
     }
 
     /// <summary>Raises the gesture on the listeners of the element and of each element above it.</summary>

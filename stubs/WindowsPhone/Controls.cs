@@ -73,12 +73,8 @@ namespace Microsoft.Phone.Controls
             set { SetValue(CommandProperty, value); }
         }
 
-        public event RoutedEventHandler Click;
-
         internal void OnClick()
         {
-            if (Click != null)
-                Click(this, new RoutedEventArgs { OriginalSource = this });
             if (Command != null && Command.CanExecute(null))
                 Command.Execute(null);
         }

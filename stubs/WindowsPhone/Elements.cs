@@ -390,12 +390,8 @@ namespace System.Windows.Controls
             set { SetValue(CommandProperty, value); }
         }
 
-        public event RoutedEventHandler Click;
-
         internal void OnClick()
         {
-            if (Click != null)
-                Click(this, new RoutedEventArgs { OriginalSource = this });
             if (Command != null && Command.CanExecute(null))
                 Command.Execute(null);
         }
