@@ -143,16 +143,19 @@ namespace Tests
         public void PlaysAShowLoopingWithPauseFlickAndDoubleTap()
         {
             CreateShow("pick duration 1;pick transition WipeLeft;", 100, 200);
-            var screens = Phone.Screens(phone.Run("hold 1;tap play;show;wait 1;show;wait 1;show;tap;show;tap pause;wait 5;show;tap play;flick;show;double tap;show"));
-            Assert.StartsWith("SlideshowPage\n<image of 100 bytes> (masked)\n", screens[6]);
-            Assert.DoesNotContain("app bar", screens[6]);
-            Assert.Equal("<image of 200 bytes> (masked)", OnScreen(screens[5]));
-            Assert.Equal("<image of 100 bytes> (masked)", OnScreen(screens[4]));
-            Assert.Contains("app bar: [pause]", screens[3]);
-            Assert.Equal("<image of 100 bytes> (masked)", OnScreen(screens[2]));
-            Assert.Contains("app bar: [play]", screens[2]);
-            Assert.Equal("<image of 200 bytes> (masked)", OnScreen(screens[1]));
-            Assert.StartsWith("MainPage", screens[0]);
+            var screens = Phone.Screens(phone.Run("hold 1;tap play;show;wait 1;show;wait 1;show;tap;show;tap pause;wait 5;show;tap play;flick;show;double tap;show"
+                + ";hold 1;tap play;back;select 1;select 1;tap delete photo;select 1;tap delete photo;tap save;wait 2;show"));
+            Assert.StartsWith("SlideshowPage\n<image of 100 bytes> (masked)\n", screens[7]);
+            Assert.DoesNotContain("app bar", screens[7]);
+            Assert.Equal("<image of 200 bytes> (masked)", OnScreen(screens[6]));
+            Assert.Equal("<image of 100 bytes> (masked)", OnScreen(screens[5]));
+            Assert.Contains("app bar: [pause]", screens[4]);
+            Assert.Equal("<image of 100 bytes> (masked)", OnScreen(screens[3]));
+            Assert.Contains("app bar: [play]", screens[3]);
+            Assert.Equal("<image of 200 bytes> (masked)", OnScreen(screens[2]));
+            Assert.StartsWith("MainPage", screens[1]);
+            // The shows left by double tap and by back play no more, so taking their photos away is safe.
+            Assert.Contains("1. Trip 0 photos", screens[0]);
         }
 
         [Fact]
@@ -163,6 +166,7 @@ namespace Tests
             var screens = Phone.Screens(phone.Run("hold 1;tap play;wait 10;show;back;hold 2;tap play;show"));
             Assert.Equal("SlideshowPage\n", screens[1]);
             Assert.Equal("<image of 100 bytes>", OnScreen(screens[0]));
+            Assert.Equal("SlideshowPage\n", Phone.Screens(phone.Run("show", SlideshowPage.MakeURI(Guid.NewGuid()).ToString()))[0]);
         }
 
         [Fact]

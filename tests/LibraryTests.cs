@@ -156,7 +156,7 @@ namespace Tests
             Assert.Equal(new[] { Color.Red, Color.Green }, new EnumListProvider<Color>());
             Assert.Equal(new object[] { "Red", "Light green" }, ((IEnumerable)new EnumListProvider<Color> { ShowDescription = true }).Cast<object>());
             Assert.Equal(new object[] { null, "Red", "Light green" }, ((IEnumerable)new EnumListProvider<Color?> { ShowDescription = true }).Cast<object>());
-            Assert.Equal(3, new EnumListProvider<Color?>().Count());
+            Assert.Equal(new Color?[] { null, Color.Red, Color.Green }, new EnumListProvider<Color?>());
             Assert.Throws<ArgumentException>(() => new EnumListProvider<Color> { EnumType = typeof(string) });
         }
 
@@ -171,6 +171,7 @@ namespace Tests
             converter.Invert = true;
             Assert.Equal(Visibility.Collapsed, converter.Convert(true, null, null, null));
             Assert.Equal(true, converter.ConvertBack(Visibility.Collapsed, null, null, null));
+            Assert.Equal(false, converter.ConvertBack(Visibility.Visible, null, null, null));
         }
 
         [Fact]

@@ -34,9 +34,8 @@ namespace Lornetro.Converters
 
     public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
     {
-      // Visible always maps back to true, even when inverted; a non-Visibility value with Invert
-      // set makes the cast throw.
-      return (value is Visibility && (Visibility)value == Visibility.Visible) || (Invert && (Visibility)value == Visibility.Collapsed);
+      // The inverse of Convert: Visible maps back to true, or to false when inverted.
+      return (value is Visibility && (Visibility)value == Visibility.Visible) != Invert;
     }
   }
 }

@@ -108,9 +108,9 @@ namespace Lornetro.Core
             }
 
             // For a nullable type the values are shifted by one so slot 0 stays empty. For example
-            // three values give a four-item array starting with null, or with the enum's default
-            // value when it is not a reference type.
-            Array tempArray = Array.CreateInstance(t, values.Length + 1);
+            // three values give a four-item array starting with null; an array of objects holds
+            // that null where an array of the enum would hold its default value.
+            Array tempArray = Array.CreateInstance(typeof(object), values.Length + 1);
             values.CopyTo(tempArray, 1);
             return tempArray.GetEnumerator();
         }

@@ -74,7 +74,11 @@ namespace Lornetro.StoryShow.Services
             {
                 // Save slideshow thumbnails to isostore.
                 if (slideshow.Photos.Count == 0)
+                {
+                    // The old file goes too, so Load and a pinned tile find no removed photo.
                     slideshow.Thumbnail = null;
+                    StorageHelper.DeleteBitmapFile(GetSlideshowThumbnailPath(slideshow));
+                }
                 else
                 {
                     // The first photo becomes the thumbnail, and it is written before the tile

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
@@ -201,12 +202,19 @@ namespace Lornetro.StoryShow.ViewModels
             OnPropertyChanged("Title");
             OnPropertyChanged("HasPhotos");
 
-            // Handlers are attached on every navigation, so returning to the page several times
-            // leaves several handlers on the same Slideshow.
+            // Handlers are attached on every navigation, so any left from an earlier visit to the
+            // same Slideshow are removed first.
+            Slideshow.PropertyChanged -= OnSlideshowPropertyChanged;
             Slideshow.PropertyChanged += OnSlideshowPropertyChanged;
-            Slideshow.Photos.CollectionChanged += (sender, e) => { OnPropertyChanged("HasPhotos"); };
+            Slideshow.Photos.CollectionChanged -= OnPhotosCollectionChanged;
+            Slideshow.Photos.CollectionChanged += OnPhotosCollectionChanged;
 
             SaveCommand.RaiseCanExecuteChanged();
+        }
+
+        private void OnPhotosCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            OnPropertyChanged("HasPhotos");
         }
 
         private void OnSlideshowPropertyChanged(object sender, PropertyChangedEventArgs e)

@@ -80,7 +80,7 @@ namespace Lornetro.StoryShow.ViewModels
         #region Navigation
         /// <summary>
         /// A SlideshowId in the query, for example from a pinned tile, replaces the constructor's
-        /// slideshow. The photo-collection handler stays attached to the previous instance.
+        /// slideshow, and the photo-collection handler moves to the new one.
         /// </summary>
         public override void OnNavigatedTo(NavigationEventArgs e)
         {
@@ -91,8 +91,11 @@ namespace Lornetro.StoryShow.ViewModels
             if (NavigationContext.QueryString.ContainsKey(id))
             {
                 var s = NavigationContext.QueryString[id];
+                Slideshow.Photos.CollectionChanged -= OnPhotosCollectionChanged;
                 Slideshow = service.GetSlideshow(Guid.Parse(s));
+                Slideshow.Photos.CollectionChanged += OnPhotosCollectionChanged;
                 OnPropertyChanged("Slideshow");
+                OnPhotosCollectionChanged(this, null);
                 // Raised because the new slideshow can have a different pin state.
                 OnPinnedChanged();
             }

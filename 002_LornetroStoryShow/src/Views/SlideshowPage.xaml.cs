@@ -80,16 +80,15 @@ namespace Lornetro.StoryShow.Views
 			if (NavigationContext.QueryString.ContainsKey("SlideshowId"))
 			{
 				var id = NavigationContext.QueryString["SlideshowId"];
-				// A badly formed id throws; an unknown id gives a null show and the count check
-				// then throws.
+				// A badly formed id throws; an unknown id gives a null show.
 				Slideshow = slideshowService.GetSlideshow(Guid.Parse(id));
 			}
 			else
 				throw new InvalidOperationException("SlideshowId is missing from the query string.");
 
-			// An empty show leaves the page idle with no storyboards started, avoiding modulo by
-			// zero.
-			if (Slideshow.Photos.Count == 0)
+			// An unknown or empty show leaves the page idle with no storyboards started, avoiding
+			// modulo by zero.
+			if (Slideshow == null || Slideshow.Photos.Count == 0)
 			{
 				return;
 			}
@@ -102,6 +101,19 @@ namespace Lornetro.StoryShow.Views
 			StartSlideshow();
 		}
 
+		/// <summary>
+		/// Leaving the page stops the show; returning to it starts the show again.
+		/// </summary>
+		protected override void OnNavigatedFrom(System.Windows.Navigation.NavigationEventArgs e)
+		{
+			base.OnNavigatedFrom(e);
+
+			Stop();
+
+			if (transitionStoryboard != null)
+				transitionStoryboard.Completed -= OnTransitionCompleted;
+		}
+
 		void StartSlideshow()
 		{
 			var transitionName = Slideshow.TransitionMode.ToString() + "Transition";
@@ -109,7 +121,7 @@ namespace Lornetro.StoryShow.Views
 			if (Resources.Contains(transitionName))
 			{
 				transitionStoryboard = Resources[transitionName] as Storyboard;
-				// The resource is shared, so each visit adds one more Completed handler.
+				// Each visit adds the Completed handler, and leaving the page removes it.
 				transitionStoryboard.Completed += OnTransitionCompleted;
 			}
 
@@ -190,6 +202,11 @@ namespace Lornetro.StoryShow.Views
 
 				PlayState = PlayState.Stopped;
 				UpdatePlayPauseIcon();
+
+				DurationStoryboard.Stop();
+
+				if (transitionStoryboard != null)
+					transitionStoryboard.Stop();
 			}
 		}
 		#endregion
