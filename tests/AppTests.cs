@@ -163,7 +163,7 @@ namespace Tests
         {
             CreateShow("pick transition Fade;");
             CreateShow("pick transition Fade;", 100);
-            var screens = Phone.Screens(phone.Run("hold 1;tap play;wait 10;show;back;hold 2;tap play;show"));
+            var screens = Phone.Screens(phone.Run("hold 1;tap play;wait 10;flick;show;back;hold 2;tap play;show"));
             Assert.Equal("SlideshowPage\n", screens[1]);
             Assert.Equal("<image of 100 bytes>", OnScreen(screens[0]));
             Assert.Equal("SlideshowPage\n", Phone.Screens(phone.Run("show", SlideshowPage.MakeURI(Guid.NewGuid()).ToString()))[0]);

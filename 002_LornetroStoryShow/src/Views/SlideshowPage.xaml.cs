@@ -311,6 +311,10 @@ namespace Lornetro.StoryShow.Views
 
 		void OnFlick(object sender, FlickGestureEventArgs e)
 		{
+			// An idle page, of an unknown or empty show, has no photo to skip to.
+			if (Slideshow == null || Slideshow.Photos.Count == 0)
+				return;
+
 			// A flick while paused resumes playing before skipping ahead.
 			Play();
 			TransitionToEndImage();
