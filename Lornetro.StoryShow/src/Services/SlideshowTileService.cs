@@ -49,14 +49,12 @@ namespace Lornetro.StoryShow.Services
         /// </summary>
         private static ShellTileData MakeSlideshowTileData(Slideshow slideshow)
         {
-            ShellTileData result = new StandardTileData()
+            return new StandardTileData()
             {
                 Title = slideshow.Name,
                 BackgroundImage = ConfigurationService.GetSlideshowThumbnailUri(slideshow),
                 Count = slideshow.Photos.Count,
             };
-
-            return result;
         }
     }
 }

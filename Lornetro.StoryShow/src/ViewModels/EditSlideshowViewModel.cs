@@ -61,7 +61,7 @@ namespace Lornetro.StoryShow.ViewModels
                 if (OriginalSlideshow !=null)
                     return OriginalSlideshow.Name.ToUpper();
                 else
-                    return "NEW SHOW".ToUpper();
+                    return "NEW SHOW";
             }
         }
 
@@ -121,12 +121,10 @@ namespace Lornetro.StoryShow.ViewModels
             // would discard the working copy and any unsaved edits.
             if (e.NavigationMode != NavigationMode.Back)
             {
-                var id = "SlideshowId";
-
-                if (NavigationContext.QueryString.ContainsKey(id))
+                if (NavigationContext.QueryString.ContainsKey("SlideshowId"))
                 {
-                    var s = NavigationContext.QueryString[id];
-                    OriginalSlideshow = service.GetSlideshow(Guid.Parse(s));
+                    var id = NavigationContext.QueryString["SlideshowId"];
+                    OriginalSlideshow = service.GetSlideshow(Guid.Parse(id));
                     // Edits go to a clone; OriginalSlideshow stays untouched until OnSave copies
                     // the clone back.
                     Slideshow = OriginalSlideshow.Clone();
@@ -252,8 +250,8 @@ namespace Lornetro.StoryShow.ViewModels
                 StorageHelper.DeleteBitmapFile(photo.FileName);
             }
 
-            var service2 = ServiceLocator.Current.GetConfigurationService();
-            service2.Save();
+            var configurationService = ServiceLocator.Current.GetConfigurationService();
+            configurationService.Save();
 
             Lornetro.Services.NavigationService.GoBack();
         }

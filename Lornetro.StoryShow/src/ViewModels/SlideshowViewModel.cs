@@ -86,13 +86,11 @@ namespace Lornetro.StoryShow.ViewModels
         {
             var service = ServiceLocator.Current.GetInstance<ISlideshowService>();
             
-            var id = "SlideshowId";
-
-            if (NavigationContext.QueryString.ContainsKey(id))
+            if (NavigationContext.QueryString.ContainsKey("SlideshowId"))
             {
-                var s = NavigationContext.QueryString[id];
+                var id = NavigationContext.QueryString["SlideshowId"];
                 Slideshow.Photos.CollectionChanged -= OnPhotosCollectionChanged;
-                Slideshow = service.GetSlideshow(Guid.Parse(s));
+                Slideshow = service.GetSlideshow(Guid.Parse(id));
                 Slideshow.Photos.CollectionChanged += OnPhotosCollectionChanged;
                 OnPropertyChanged("Slideshow");
                 OnPhotosCollectionChanged(this, null);
@@ -145,8 +143,8 @@ namespace Lornetro.StoryShow.ViewModels
                     StorageHelper.DeleteBitmapFile(photo.FileName);
                 }
 
-                var service2 = ServiceLocator.Current.GetConfigurationService();
-                service2.Save();
+                var configurationService = ServiceLocator.Current.GetConfigurationService();
+                configurationService.Save();
             }
         }
 

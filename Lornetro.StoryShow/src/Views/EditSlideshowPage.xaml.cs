@@ -87,10 +87,10 @@ namespace Lornetro.StoryShow.Views
         {
             // The tapped element's DataContext tells which photo was touched, which lets one
             // handler serve every photo in the list.
-            var viewModel = (e.OriginalSource as FrameworkElement).DataContext;
-            if (viewModel is Photo)
+            var dataContext = (e.OriginalSource as FrameworkElement).DataContext;
+            if (dataContext is Photo)
             {
-                ViewModel.SelectedPhoto = viewModel as Photo;
+                ViewModel.SelectedPhoto = dataContext as Photo;
             }
         }
 

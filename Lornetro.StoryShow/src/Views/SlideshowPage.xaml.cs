@@ -55,7 +55,7 @@ namespace Lornetro.StoryShow.Views
 
 		public static Uri MakeURI(Guid slideshowId)
 		{
-			return new Uri("/Views/SlideshowPage.xaml" + "?SlideshowId=" + slideshowId.ToString(), UriKind.Relative);
+			return new Uri("/Views/SlideshowPage.xaml?SlideshowId=" + slideshowId, UriKind.Relative);
 		}
 
 		public Slideshow Slideshow { get; private set; }
@@ -93,8 +93,8 @@ namespace Lornetro.StoryShow.Views
 				return;
 			}
 
-			ApplicationBar.BindButtonCommand(((int)ApplicationBarButtons.PlayPause), PlayPauseCommand);
-			ApplicationBar.BindMenuItemCommand(((int)ApplicationBarMenuItems.Home), HomeCommand);
+			ApplicationBar.BindButtonCommand((int)ApplicationBarButtons.PlayPause, PlayPauseCommand);
+			ApplicationBar.BindMenuItemCommand((int)ApplicationBarMenuItems.Home, HomeCommand);
 			// Must follow command binding, since it may remove the home item by index.
 			UpdateHomeIcon();
 
@@ -146,7 +146,7 @@ namespace Lornetro.StoryShow.Views
 			photoIndex = 0;
 
 			// The first photo shows as the incoming image with an empty image behind it.
-			EndImage.Source = GetStartImage();
+			EndImage.Source = GetEndImage();
 
 			StartPhoto();
 			StartTransition();
@@ -220,7 +220,7 @@ namespace Lornetro.StoryShow.Views
 			photoIndex = (photoIndex + 1) % Slideshow.Photos.Count;
 		}
 
-		ImageSource GetStartImage()
+		ImageSource GetEndImage()
 		{
 			return Slideshow.Photos[photoIndex].Image;
 		}
@@ -234,7 +234,7 @@ namespace Lornetro.StoryShow.Views
 			StartImage.Source = EndImage.Source;
 			MoveToEndImage();
 
-			EndImage.Source = GetStartImage();
+			EndImage.Source = GetEndImage();
 		}
 
 		void StartPhoto()
@@ -259,7 +259,7 @@ namespace Lornetro.StoryShow.Views
 		#endregion
 		void UpdatePlayPauseIcon()
 		{
-			var button = ApplicationBar.GetButton(((int)ApplicationBarButtons.PlayPause)); ;
+			var button = ApplicationBar.GetButton((int)ApplicationBarButtons.PlayPause);
 
 			if (PlayState == PlayState.Playing)
 			{
@@ -275,7 +275,7 @@ namespace Lornetro.StoryShow.Views
 
 		void UpdateHomeIcon()
 		{
-			var menuItem = ApplicationBar.GetMenuItem(((int)ApplicationBarMenuItems.Home)); ;
+			var menuItem = ApplicationBar.GetMenuItem((int)ApplicationBarMenuItems.Home);
 
 			// Home is dropped when back navigation exists, since back already leads there.
 			if (NavigationService.CanGoBack)

@@ -10,7 +10,7 @@ namespace Lornetro.Services
         /// </summary>
         private Dictionary<Type, object> services = new Dictionary<Type, object>();
 
-        #region IServiceProvider Members
+        #region IServiceLocator Members
 
         public object GetInstance(Type serviceType)
         {
@@ -18,10 +18,6 @@ namespace Lornetro.Services
             if (!services.TryGetValue(serviceType, out object service)) return null;
             return service;
         }
-
-        #endregion
-
-        #region IServiceLocator Members
 
         public TService GetInstance<TService>()
         {
@@ -42,7 +38,7 @@ namespace Lornetro.Services
 
         #endregion
 
-        #region IServiceRegistrar Members
+        #region IServiceProvider Members
 
         public void RegisterType(Type serviceType, object serviceInstance)
         {
